@@ -1,0 +1,14 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+
+namespace Shared.Droid
+{
+    public class SplashActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+    }
+}

@@ -1,0 +1,288 @@
+using Android.Content;
+using Android.Util;
+using Java.IO;
+using Java.Net;
+using Java.Util.Regex;
+using System;
+
+namespace Shared.Other
+{
+
+    class ServerHandler : Java.Lang.Thread
+    {
+        private BufferedReader in1;
+        private PrintWriter out1;
+        private string documentRoot;
+        private Context context;
+        private Java.Net.Socket toClient;
+
+        public ServerHandler(String d, Context c, Java.Net.Socket s)
+        {
+            documentRoot = d;
+            context = c;
+            toClient = s;
+        }
+
+        public override void Run()
+        {
+
+            String line = "";
+            Java.Util.Regex.Matcher match;
+
+            try
+            {
+                in1 = new BufferedReader(new InputStreamReader(
+                    toClient.InputStream));
+                while (true)
+                {
+
+                    String inputLine = in1.ReadLine().Trim();
+
+                    if (inputLine == "")
+                    {
+                        break;
+                    }
+                    else
+                    {
+                        if (inputLine.Substring(0, 3) == "GET")
+                        {
+                            int tmp = inputLine.IndexOf(" HTTP/");
+                            line = inputLine.Substring(5, tmp - 5);
+
+                        }
+                    }
+
+                }
+            }
+            catch (Exception)
+            {
+                com.renveto.on.Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            match = Pattern.Compile("tasker/(.+)").Matcher(line);
+            if (match.Matches())
+            {
+                try
+                {
+                    line = Java.Net.URLDecoder.Decode(match.Group(1), "UTF-8");
+                    sendTasker(line);
+                }
+                catch (UnsupportedEncodingException e)
+                {
+                    e.PrintStackTrace();
+                    showHtml("403.html");
+                }
+
+            }
+            else
+            {
+                if (line == "tasker/")
+                {
+                    listTaskerTasks();
+                    return;
+
+                }
+                showHtml(line);
+
+            }
+        }
+
+        private void sendTasker(String taskName)
+        {
+        }
+
+        private void listTaskerTasks()
+        {
+            Android.Database.ICursor mCursor = context.ContentResolver.Query(Android.Net.Uri.Parse("content://net.dinglisch.android.tasker/tasks"), null, null, null, null);
+            String page = "Found tasks:<ul>";
+
+            if (mCursor != null)
+            {
+                Android.Util.Log.Debug("Webserver", "Cursor is not null");
+                int x = mCursor.GetColumnIndex("name");
+                int y = mCursor.GetColumnIndex("project_name");
+                while (mCursor.MoveToNext())
+                {
+                    page = page + "<li><a href=\"/tasker/" + mCursor.GetString(x)
+                            + "\">" + mCursor.GetString(y) + ": "
+                            + mCursor.GetString(x) + "</a></li>";
+                }
+
+                mCursor.Close();
+            }
+            else
+            {
+                Android.Util.Log.Debug("Webserver", "Cursor is null");
+            }
+
+            page = page + "</ul>";
+            send(page);
+
+        }
+
+        private void send(String text)
+        {
+
+            String header = getHeaderBase();
+            header = header.Replace("%code%", "200 ok");
+            header = header.Replace("%length%", "" + text.Length);
+            try
+            {
+                out1 = new PrintWriter(toClient.OutputStream, true);
+                out1.Print(header);
+                out1.Print(text);
+                out1.Flush();
+
+                com.renveto.on.Server.remove(toClient);
+                toClient.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void showHtml(String dokument)
+        {
+            string header;
+            bool isMusic = false;
+
+            for (int i = 0; i < MusicInfo.MusicInfoList.Count; i++)
+            {
+                var item = MusicInfo.MusicInfoList[i];
+                if ((item.ID ??"")==dokument)
+                {
+                    dokument = item.Data;
+                    isMusic = true;
+                    break;
+                }
+            } 
+
+            if (dokument == "")
+            {
+                dokument = "index.html";
+            }
+            if (dokument.IndexOf("..") != -1)
+            {
+                dokument = "403.html";
+                isMusic = false;
+            }
+
+            Android.Util.Log.Debug("Webserver", "Got " + dokument);
+            dokument = dokument.Replace("/+", "/");
+ 
+            if (dokument.Substring(dokument.Length - 1) == "/")
+            {
+                dokument = "404.html";
+                isMusic = false;
+            }
+
+            Java.IO.File file = isMusic ? new Java.IO.File(dokument) : resolveFile(dokument);
+            if (file == null)
+            {
+                dokument = "403.html";
+                file = resolveFile(dokument);
+            }
+
+            header = (getHeaderBase());
+            header = header.Replace("%code%", "403 Forbidden");
+            try
+            {
+                if (file == null || !file.Exists())
+                {
+                    header = (getHeaderBase());
+                    header = header.Replace("%code%", "404 File not found");
+                    dokument = "404.html"; 
+                    file = resolveFile(dokument);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+            if (dokument != "403.html")
+            {
+                header = getHeaderBase().Replace("%code%", "200 OK");
+            }
+
+            Android.Util.Log.Debug("Webserver", "Serving " + dokument);
+
+            try
+            {
+
+                if (file != null && file.Exists())
+                {
+
+                    var fileInputStream = new FileInputStream(file);
+                    var bufferedInputStream = new BufferedInputStream(fileInputStream);
+
+                    BufferedOutputStream outputStream = new BufferedOutputStream(toClient.OutputStream);
+
+                    var container = new ByteArrayOutputStream();
+
+                    var buffer = new byte[4096];
+                    var read = 0;
+
+                    while ((read = bufferedInputStream.Read(buffer)) != -1)
+                    {
+                        container.Write(buffer, 0, read);
+                    }
+                    container.Flush();
+
+                    header = header.Replace("%length%", "" + container.Size());
+                    outputStream.Write(System.Text.Encoding.UTF8.GetBytes(header));
+                    outputStream.Write(container.ToByteArray());
+                    outputStream.Flush();
+                }
+                else
+                {
+                    header = getHeaderBase();
+                    header = header.Replace("%code%","404 File not found");
+                    header = header.Replace("%length%", "" + "404 - File not Found".Length);
+                    out1 = new PrintWriter(toClient.OutputStream, true);
+                    out1.Print(header);
+                    out1.Print("404 - File not Found");
+                    out1.Flush();
+                }
+                com.renveto.on.Server.remove(toClient);
+                toClient.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private Java.IO.File resolveFile(String name)
+        {
+            try
+            {
+                var root = new Java.IO.File(documentRoot).CanonicalFile;
+                var file = new Java.IO.File(root, name).CanonicalFile;
+                if (file.Path.StartsWith(root.Path + Java.IO.File.Separator))
+                {
+                    return file;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        private String getHeaderBase()
+        {
+            return "HTTP/1.1 %code%\n"
+                    + "Server: AndroidWebserver/1.0\n"
+                    + "Content-Length: %length%\n"
+                    + "Connection: close\n"
+                    + "Content-Type: text/html; charset=iso-8859-1\n\n";
+        }
+    }
+
+}
