@@ -41,9 +41,9 @@ namespace Shared
             textView = new TextView(context);
             textView.Text = "Loading.....";
             textView.Gravity = GravityFlags.Center;
-            tempLinearLayout.AddView(textView, new ViewGroup.LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(40)));
+            tempLinearLayout.AddView(textView, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(40)));
 
-            base.AddView(tempLinearLayout, new ViewGroup.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
+            base.AddView(tempLinearLayout, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
 
            tempLinearLayout.SetPadding(20, 20, 20, 20);
         

@@ -75,10 +75,6 @@ namespace Shared
             }
         }
 
-        /// <summary>
-        /// This only removes the view from viewList and does not resync the pager. Unlike RemoveAt,
-        /// the pager keeps showing the view until the next update.
-        /// </summary>
         public void Remove(View view)
         {
             if (view == null)
@@ -87,6 +83,7 @@ namespace Shared
             }
 
             viewList.Remove(view);
+            UpdateViewsList();
         }
 
 

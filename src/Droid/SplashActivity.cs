@@ -4,11 +4,14 @@ using Android.Views;
 
 namespace Shared.Droid
 {
+    [Activity(MainLauncher = true)]
     public class SplashActivity : Activity
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            StartActivity(new Android.Content.Intent(this, typeof(BaseActivity)));
+            Finish();
         }
     }
 }

@@ -96,6 +96,10 @@ namespace Shared.Other
 
         private void sendTasker(String taskName)
         {
+            Intent intent = new Intent("net.dinglisch.android.tasker.ACTION_TASK");
+            intent.PutExtra("task_name", taskName);
+            context.SendBroadcast(intent);
+            send("Sent task " + taskName + " to Tasker");
         }
 
         private void listTaskerTasks()
@@ -192,6 +196,10 @@ namespace Shared.Other
 
             header = (getHeaderBase());
             header = header.Replace("%code%", "403 Forbidden");
+            if (dokument != "403.html")
+            {
+                header = getHeaderBase().Replace("%code%", "200 OK");
+            }
             try
             {
                 if (file == null || !file.Exists())
@@ -205,10 +213,6 @@ namespace Shared.Other
             catch (Exception)
             {
 
-            }
-            if (dokument != "403.html")
-            {
-                header = getHeaderBase().Replace("%code%", "200 OK");
             }
 
             Android.Util.Log.Debug("Webserver", "Serving " + dokument);

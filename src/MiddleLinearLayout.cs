@@ -1,0 +1,12 @@
+using Android.Content;
+using Android.Widget;
+
+namespace Shared
+{
+    class MiddleLinearLayout : LinearLayout
+    {
+        public MiddleLinearLayout(Context context) : base(context)
+        {
+        }
+    }
+}
