@@ -217,10 +217,6 @@ namespace Shared
         /// </summary>
         public void EndHeaderRefreshing()
         {
-            if (!IsCanHeaderRefresh)
-            {
-                return;
-            }
             if (IsHeaderRefreshing)
             {
                 HideHeaderLoadingView();
