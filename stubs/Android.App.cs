@@ -130,8 +130,11 @@ namespace Android.App
         {
         }
 
+        internal int ForegroundId;
+
         public void StartForeground(int id, Notification notification)
         {
+            ForegroundId = id;
             ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
         }
     }
@@ -205,6 +208,11 @@ namespace Android.App
         public void Notify(int id, Notification notification)
         {
             mNotifications[id] = notification;
+        }
+
+        public void Cancel(int id)
+        {
+            mNotifications.Remove(id);
         }
 
         /// <summary>The notification shown under this id, null when there is none.</summary>
@@ -391,6 +399,11 @@ namespace Android.Locations
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
         {
             mListeners.Add(new KeyValuePair<string, ILocationListener>(provider, listener));
+        }
+
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            mListeners.RemoveAll(l => l.Value == listener);
         }
 
         /// <summary>Device state: the provider switched on or off.</summary>

@@ -112,6 +112,8 @@ namespace Android.Content
                 }
             }
             service.OnDestroy();
+            // A stopped service's foreground notification goes with it.
+            ((NotificationManager)GetSystemService(NotificationService)).Cancel(service.ForegroundId);
             return true;
         }
 

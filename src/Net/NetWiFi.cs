@@ -54,7 +54,7 @@ namespace Shared.Net
                 {
                     WifiManager wifiManager = (WifiManager)Application.Activity.ApplicationContext.GetSystemService(Context.WifiService);
 
-                    if (wifiManager != null)
+                    if (wifiManager?.ConnectionInfo != null)
                     {
                         WifiInfo wifiInfo = wifiManager.ConnectionInfo;
                         ssid = wifiInfo.SSID.Replace("\"", "");
