@@ -198,7 +198,7 @@ namespace Shared.Other
             header = header.Replace("%code%", "403 Forbidden");
             if (dokument != "403.html")
             {
-                header = getHeaderBase().Replace("%code%", "200 OK");
+                header = getHeaderBase().Replace("%code%", dokument == "404.html" ? "404 File not found" : "200 OK");
             }
             try
             {
