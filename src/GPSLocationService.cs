@@ -16,7 +16,6 @@ namespace Shared
     public class GPSLocationService : Android.App.Service
     {
         LocationManager locationManager;
-        readonly locationChange listener = new locationChange();
         public override IBinder OnBind(Intent intent)
         {
             return null;
@@ -138,7 +137,7 @@ namespace Shared
             }
             // Updates arrive at most every 60000 ms and only after moving 1000 m. Each location is
             // sent to Application.LocationAction as (longitude, latitude).
-            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000 * 60, 1000, listener);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000 * 60, 1000, new locationChange());
         }
 
         public void OnLocationChanged(Location location)
@@ -159,12 +158,6 @@ namespace Shared
         public void OnStatusChanged(string provider, [GeneratedEnum] Availability status, Bundle extras)
         {
 
-        }
-
-        public override void OnDestroy()
-        {
-            locationManager?.RemoveUpdates(listener);
-            base.OnDestroy();
         }
 
         public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)

@@ -217,6 +217,10 @@ namespace Shared
         /// </summary>
         public void EndHeaderRefreshing()
         {
+            if (!IsCanHeaderRefresh)
+            {
+                return;
+            }
             if (IsHeaderRefreshing)
             {
                 HideHeaderLoadingView();

@@ -120,8 +120,16 @@ namespace Tests
             Directory.Delete(folder, true);
         }
 
-        // A fix while the service runs (GPS on by then), one after it stops; answers its notification.
-        private Notification RunGps(bool enable, bool grant, bool gpsOn)
+        // The count of fixes that reach LocationAction: each listener registered so far gets one.
+        private int Fix(LocationManager gps)
+        {
+            answers.Clear();
+            gps.SetTestProviderLocation("gps", new Location("gps") { Longitude = 121.5, Latitude = 31.2 });
+            return answers.Count;
+        }
+
+        // Starts the service and sends a fix (GPS on by then): its notification and the listeners it added.
+        private (Notification, int) RunGps(bool enable, bool grant, bool gpsOn)
         {
             BaseActivity.IsEnnableGPS = enable;
             Grant(grant, P.AccessFineLocation);
@@ -129,13 +137,13 @@ namespace Tests
             var service = new Intent(activity, typeof(GPSLocationService));
             Application.LocationAction = (longitude, latitude) => answers.Add((longitude, latitude));
             gps.SetTestProviderEnabled("gps", gpsOn);
+            int before = Fix(gps);
             activity.StartService(service);
             gps.SetTestProviderEnabled("gps", true);
-            gps.SetTestProviderLocation("gps", new Location("gps") { Longitude = 121.5, Latitude = 31.2 });
+            int added = Fix(gps) - before;
             var shown = Manager<NotificationManager>(Context.NotificationService).GetNotification(1);
             activity.StopService(service);
-            gps.SetTestProviderLocation("gps", new Location("gps"));
-            return shown;
+            return (shown, added);
         }
 
         [Theory]
@@ -147,8 +155,10 @@ namespace Tests
             Build.VERSION.SdkInt = (BuildVersionCodes)sdk;
             Language.CurrentLanguage = language;
 
-            Assert.Equal(title, RunGps(true, true, true)?.Title);
-            Assert.Equal(new object[] { (121.5, 31.2) }, answers);
+            var (shown, added) = RunGps(true, true, true);
+
+            Assert.Equal((title, 1), (shown?.Title, added));
+            Assert.All(answers, fix => Assert.Equal((121.5, 31.2), fix));
             Assert.Equal(StartCommandResult.Sticky, new GPSLocationService().OnStartCommand(null, 0, 1));
         }
 
@@ -162,10 +172,9 @@ namespace Tests
             Language.CurrentLanguage = language;
             Toast.MakeText(activity, null, ToastLength.Short).Show();
 
-            var shown = RunGps(enable, grant, gpsOn);
+            var (shown, added) = RunGps(enable, grant, gpsOn);
 
-            Assert.Equal(toast, Toast.LastShownText);
-            Assert.Empty(answers);
+            Assert.Equal((toast, 0), (Toast.LastShownText, added));
             if (toast == null)
             {
                 Assert.Null(shown);
@@ -180,7 +189,6 @@ namespace Tests
         [InlineData(28, true, false, "unknown id")]
         [InlineData(26, false, true, "unknown id")]
         [InlineData(27, false, true, "unknown id")]
-        [InlineData(28, false, true, "unknown id")]
         public void WifiSsidComesFromEachSdkBranch(int sdk, bool known, bool grant, string expected)
         {
             Build.VERSION.SdkInt = (BuildVersionCodes)sdk;

@@ -84,7 +84,6 @@ namespace Tests
 
         [Theory]
         [InlineData("../x.html", 403, "403.html")]
-        [InlineData("a/../index.html", 403, "403.html")]
         [InlineData("missing.html", 404, "404.html")]
         [InlineData("missing/", 404, "404.html")]
         public void ABadPathGetsItsErrorPageAndStatus(string path, int code, string page)

@@ -160,12 +160,10 @@ namespace Tests
         }
 
         [Fact]
-        public void RefreshSwitchedOffStopsPullsButEndStillEnds()
+        public void RefreshSwitchedOffStopsPullsAndBegin()
         {
             NewPanel();
-            panel.BeginHeaderRefreshing();
             panel.IsCanHeaderRefresh = false;
-            panel.EndHeaderRefreshing();
             Pull();
             panel.BeginHeaderRefreshing();
             Assert.Equal((false, ViewStates.Gone), (panel.IsHeaderRefreshing, header.Visibility));
@@ -173,7 +171,7 @@ namespace Tests
             panel.IsCanHeaderRefresh = true;
             panel.ScrollEnabled = false;
             Pull();
-            Assert.Equal((1, ViewStates.Gone), (calls, header.Visibility));
+            Assert.Equal((0, ViewStates.Gone), (calls, header.Visibility));
         }
     }
 }

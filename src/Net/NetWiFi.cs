@@ -54,7 +54,7 @@ namespace Shared.Net
                 {
                     WifiManager wifiManager = (WifiManager)Application.Activity.ApplicationContext.GetSystemService(Context.WifiService);
 
-                    if (wifiManager?.ConnectionInfo != null)
+                    if (wifiManager != null)
                     {
                         WifiInfo wifiInfo = wifiManager.ConnectionInfo;
                         ssid = wifiInfo.SSID.Replace("\"", "");
