@@ -130,11 +130,11 @@ namespace Android.App
         {
         }
 
-        internal int ForegroundId;
+        internal int mForegroundId;
 
         public void StartForeground(int id, Notification notification)
         {
-            ForegroundId = id;
+            mForegroundId = id;
             ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
         }
     }

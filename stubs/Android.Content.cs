@@ -113,7 +113,7 @@ namespace Android.Content
             }
             service.OnDestroy();
             // A stopped service's foreground notification goes with it.
-            ((NotificationManager)GetSystemService(NotificationService)).Cancel(service.ForegroundId);
+            ((NotificationManager)GetSystemService(NotificationService)).Cancel(service.mForegroundId);
             return true;
         }
 
