@@ -146,16 +146,9 @@ namespace Android.App
 
     public class PendingIntent : Java.Lang.Object
     {
-        private PendingIntent(Intent intent)
-        {
-            Intent = intent;
-        }
-
-        public Intent Intent { get; }
-
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(intent);
+            return new PendingIntent();
         }
     }
 
@@ -173,10 +166,7 @@ namespace Android.App
     {
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
-            Id = id;
         }
-
-        public string Id { get; }
 
         public int LightColor { get; set; }
 
@@ -197,12 +187,10 @@ namespace Android.App
 
     public class NotificationManager : Java.Lang.Object
     {
-        private readonly Dictionary<string, NotificationChannel> mChannels = new Dictionary<string, NotificationChannel>();
         private readonly Dictionary<int, Notification> mNotifications = new Dictionary<int, Notification>();
 
         public void CreateNotificationChannel(NotificationChannel channel)
         {
-            mChannels[channel.Id] = channel;
         }
 
         public void Notify(int id, Notification notification)

@@ -319,11 +319,6 @@ namespace Com.Hdl.Widget.Pickerview.View
 
         public IDictionary<int, Color> TextColorCenter { get; } = new Dictionary<int, Color>();
 
-        public int[] CurrentItems
-        {
-            get { return (int[])mCurrentItems.Clone(); }
-        }
-
         public void SetOptionsSelectChangeListener(IOnOptionsSelectChangeListener listener)
         {
             mListener = listener;
