@@ -16,9 +16,19 @@ namespace Shared
     public class GPSLocationService : Android.App.Service
     {
         LocationManager locationManager;
+        locationChange locationListener;
         public override IBinder OnBind(Intent intent)
         {
             return null;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (locationListener != null)
+            {
+                locationManager.RemoveUpdates(locationListener);
+            }
         }
 
         public override void OnCreate()
@@ -101,11 +111,17 @@ namespace Shared
             {
                 if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
                 {
+                    // The launcher icon may be any drawable (an adaptive icon from API 26), so it is
+                    // drawn into a bitmap.
+                    var icon = context.PackageManager.GetApplicationIcon(context.PackageManager.GetApplicationInfo(context.PackageName, 0));
+                    var bitmap = Android.Graphics.Bitmap.CreateBitmap(icon.IntrinsicWidth, icon.IntrinsicHeight, Android.Graphics.Bitmap.Config.Argb8888);
+                    icon.SetBounds(0, 0, bitmap.Width, bitmap.Height);
+                    icon.Draw(new Android.Graphics.Canvas(bitmap));
                     return new Android.App.Notification.Builder(context, channelId)
                             .SetContentTitle(title)
                             .SetContentText(body)
                             .SetContentIntent(pendingIntent)
-                            .SetSmallIcon(Android.Graphics.Drawables.Icon.CreateWithBitmap(((Android.Graphics.Drawables.BitmapDrawable)context.PackageManager.GetApplicationIcon(context.PackageManager.GetApplicationInfo(context.PackageName, 0))).Bitmap))
+                            .SetSmallIcon(Android.Graphics.Drawables.Icon.CreateWithBitmap(bitmap))
                             .SetOngoing(true)
                             .SetChannelId(channelId)
                             .SetAutoCancel(true);
@@ -137,7 +153,8 @@ namespace Shared
             }
             // Updates arrive at most every 60000 ms and only after moving 1000 m. Each location is
             // sent to Application.LocationAction as (longitude, latitude).
-            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000 * 60, 1000, new locationChange());
+            locationListener = new locationChange();
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000 * 60, 1000, locationListener);
         }
 
         public void OnLocationChanged(Location location)

@@ -142,16 +142,16 @@ namespace Shared
             }
             public void OnGalleryClick(int p0)
             {
-                _UICoverFlowView.OnCoverFlowViewClickEvent?.Invoke(p0);
                 // The field is written directly rather than through PageIndex, which avoids
                 // calling SetCurrentItem again from inside the pager's own callback.
                 _UICoverFlowView.pageIndex = p0;
+                _UICoverFlowView.OnCoverFlowViewClickEvent?.Invoke(p0);
             }
 
             public void OnGalleryPositionChange(int p0)
             {
-                _UICoverFlowView.OnSelectChangeEvent?.Invoke(p0);
                 _UICoverFlowView.pageIndex = p0;
+                _UICoverFlowView.OnSelectChangeEvent?.Invoke(p0);
             }
         }
     }

@@ -217,7 +217,7 @@ namespace Shared
         /// </summary>
         public void EndHeaderRefreshing()
         {
-            if (!IsCanHeaderRefresh)
+            if (!IsCanHeaderRefresh && !IsHeaderRefreshing)
             {
                 return;
             }

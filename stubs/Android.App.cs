@@ -389,6 +389,11 @@ namespace Android.Locations
             mListeners.Add(new KeyValuePair<string, ILocationListener>(provider, listener));
         }
 
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            mListeners.RemoveAll(l => l.Value == listener);
+        }
+
         /// <summary>Device state: the provider switched on or off.</summary>
         public void SetTestProviderEnabled(string provider, bool enabled)
         {

@@ -285,9 +285,12 @@ namespace Android.Content.PM
             return new ApplicationInfo();
         }
 
+        /// <summary>Device state: the app's launcher icon.</summary>
+        public static Drawable ApplicationIcon { get; set; } = new BitmapDrawable(Bitmap.CreateBitmap(48, 48, Bitmap.Config.Argb8888));
+
         public Drawable GetApplicationIcon(ApplicationInfo info)
         {
-            return new BitmapDrawable(new Bitmap());
+            return ApplicationIcon;
         }
     }
 }

@@ -51,6 +51,27 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
+        public int Width { get; private set; }
+
+        public int Height { get; private set; }
+
+        public static Bitmap CreateBitmap(int width, int height, Config config)
+        {
+            return new Bitmap { Width = width, Height = height };
+        }
+
+        public sealed class Config : Java.Lang.Object
+        {
+            public static Config Argb8888 { get; } = new Config();
+        }
+    }
+
+    /// <summary>Draws onto a bitmap; this stand-in renders nothing.</summary>
+    public class Canvas : Java.Lang.Object
+    {
+        public Canvas(Bitmap bitmap)
+        {
+        }
     }
 }
 
@@ -58,6 +79,24 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object
     {
+        /// <summary>-1 for a drawable with no size of its own.</summary>
+        public virtual int IntrinsicWidth
+        {
+            get { return -1; }
+        }
+
+        public virtual int IntrinsicHeight
+        {
+            get { return -1; }
+        }
+
+        public void SetBounds(int left, int top, int right, int bottom)
+        {
+        }
+
+        public void Draw(Canvas canvas)
+        {
+        }
     }
 
     public class BitmapDrawable : Drawable
@@ -68,6 +107,30 @@ namespace Android.Graphics.Drawables
         }
 
         public Bitmap Bitmap { get; }
+
+        public override int IntrinsicWidth
+        {
+            get { return Bitmap.Width; }
+        }
+
+        public override int IntrinsicHeight
+        {
+            get { return Bitmap.Height; }
+        }
+    }
+
+    /// <summary>A launcher icon of two layers (API 26 on), 108 dp square.</summary>
+    public class AdaptiveIconDrawable : Drawable
+    {
+        public override int IntrinsicWidth
+        {
+            get { return 108; }
+        }
+
+        public override int IntrinsicHeight
+        {
+            get { return 108; }
+        }
     }
 
     public class GradientDrawable : Drawable

@@ -229,6 +229,11 @@ namespace Java.IO
             int read = mStream.Read(buffer, 0, buffer.Length);
             return read == 0 ? -1 : read;
         }
+
+        public void Close()
+        {
+            mStream.Dispose();
+        }
     }
 
     public class FileInputStream : InputStream

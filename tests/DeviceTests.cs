@@ -8,6 +8,8 @@ using System.Net.Sockets;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
+using Android.Graphics;
+using Android.Graphics.Drawables;
 using Android.Locations;
 using Android.Net;
 using Android.Net.Wifi;
@@ -40,6 +42,7 @@ namespace Tests
             Build.VERSION.SdkInt = BuildVersionCodes.P;
             BaseActivity.IsEnnableGPS = false;
             Language.CurrentLanguage = "English";
+            PackageManager.ApplicationIcon = new BitmapDrawable(Bitmap.CreateBitmap(48, 48, Bitmap.Config.Argb8888));
         }
 
         private T Manager<T>(string name)
@@ -128,7 +131,8 @@ namespace Tests
             return answers.Count;
         }
 
-        // Starts the service and sends a fix (GPS on by then): its notification and the listeners it added.
+        // Starts the service and sends a fix (GPS on by then): its notification and the listeners it added,
+        // which go once it stops.
         private (Notification, int) RunGps(bool enable, bool grant, bool gpsOn)
         {
             BaseActivity.IsEnnableGPS = enable;
@@ -143,6 +147,7 @@ namespace Tests
             int added = Fix(gps) - before;
             var shown = Manager<NotificationManager>(Context.NotificationService).GetNotification(1);
             activity.StopService(service);
+            Assert.Equal(before, Fix(gps));
             return (shown, added);
         }
 
@@ -154,6 +159,7 @@ namespace Tests
         {
             Build.VERSION.SdkInt = (BuildVersionCodes)sdk;
             Language.CurrentLanguage = language;
+            PackageManager.ApplicationIcon = new AdaptiveIconDrawable();
 
             var (shown, added) = RunGps(true, true, true);
 

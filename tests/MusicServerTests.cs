@@ -51,15 +51,21 @@ namespace Tests
             }
         }
 
-        // A raw request (HttpClient would fold ".."), read to the close: status and body, byte for char.
-        static (int, string) Get(string path)
+        // A raw request (HttpClient would fold ".."), read to the close, byte for char.
+        static string Fetch(string path)
         {
             using var client = new TcpClient { ReceiveTimeout = 5000, SendTimeout = 5000 };
             client.Connect(IPAddress.Loopback, com.renveto.on.Server.Port);
             client.GetStream().Write(Encoding.ASCII.GetBytes("GET /" + path + " HTTP/1.1\r\nHost: x\r\n\r\n"));
             var all = new MemoryStream();
             client.GetStream().CopyTo(all);
-            var text = Encoding.Latin1.GetString(all.ToArray());
+            return Encoding.Latin1.GetString(all.ToArray());
+        }
+
+        // Status and body of a request.
+        static (int, string) Get(string path)
+        {
+            var text = Fetch(path);
             var end = Regex.Match(text, "\r?\n\r?\n");
             var body = text.Substring(end.Index + end.Length);
             Assert.Matches("Content-Length: " + body.Length + "\r?\n", text.Substring(0, end.Index + 1));
@@ -78,6 +84,8 @@ namespace Tests
             {
                 activity.StartService(new Intent(activity, typeof(MusicService)));
                 Assert.Equal((200, Read(dir + "/WebServer/index.html")), Get(""));
+                // The served file is closed again.
+                File.Open(dir + "/WebServer/index.html", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             });
             Assert.Throws<SocketException>(() => Get(""));
         }
@@ -91,6 +99,16 @@ namespace Tests
             Serve((activity, dir) =>
             {
                 Assert.Equal((code, Read(dir + "/WebServer/" + page)), Get(path));
+            });
+        }
+
+        [Fact]
+        public void AFolderRequestIsClosedUnanswered()
+        {
+            Serve((activity, dir) =>
+            {
+                Directory.CreateDirectory(dir + "/WebServer/songs");
+                Assert.Empty(Fetch("songs"));
             });
         }
 
@@ -120,6 +138,7 @@ namespace Tests
             var rows = new MatrixCursor(new[] { "name", "project_name" });
             rows.AddRow(new object[] { "Lights On", "Home" });
             rows.AddRow(new object[] { "Door", "Garage" });
+            rows.AddRow(new object[] { "Tür", "Garage" });
             ContentResolver.SetRows(Tasks, rows);
             var tasker = new Tasker();
             Serve((activity, dir) =>

@@ -97,9 +97,10 @@ namespace Shared.Other
                 server = new Server(documentRoot, this.ApplicationContext);
                 server.Start();
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 isRunning = false;
+                Log.Verbose("ERROR", e.Message);
             }
 
         }

@@ -64,6 +64,7 @@ namespace Shared.Other
                 catch (Exception)
                 {
                 }
+                return;
             }
 
             match = Pattern.Compile("tasker/(.+)").Matcher(line);
@@ -136,7 +137,7 @@ namespace Shared.Other
 
             String header = getHeaderBase();
             header = header.Replace("%code%", "200 ok");
-            header = header.Replace("%length%", "" + text.Length);
+            header = header.Replace("%length%", "" + System.Text.Encoding.UTF8.GetByteCount(text));
             try
             {
                 out1 = new PrintWriter(toClient.OutputStream, true);
@@ -149,6 +150,14 @@ namespace Shared.Other
             }
             catch (Exception)
             {
+                com.renveto.on.Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -179,7 +188,7 @@ namespace Shared.Other
             }
 
             Android.Util.Log.Debug("Webserver", "Got " + dokument);
-            dokument = dokument.Replace("/+", "/");
+            dokument = System.Text.RegularExpressions.Regex.Replace(dokument, "/+", "/");
  
             if (dokument.Substring(dokument.Length - 1) == "/")
             {
@@ -237,6 +246,7 @@ namespace Shared.Other
                     {
                         container.Write(buffer, 0, read);
                     }
+                    bufferedInputStream.Close();
                     container.Flush();
 
                     header = header.Replace("%length%", "" + container.Size());
@@ -259,6 +269,14 @@ namespace Shared.Other
             }
             catch (Exception)
             {
+                com.renveto.on.Server.remove(toClient);
+                try
+                {
+                    toClient.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
