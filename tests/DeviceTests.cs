@@ -8,7 +8,6 @@ using System.Net.Sockets;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Locations;
 using Android.Net;
@@ -29,6 +28,7 @@ namespace Tests
     {
         private readonly BaseActivity activity;
         private readonly List<object> answers = new List<object>();
+        private readonly Drawable launcherIcon = PackageManager.ApplicationIcon;
 
         public DeviceTests()
         {
@@ -42,7 +42,7 @@ namespace Tests
             Build.VERSION.SdkInt = BuildVersionCodes.P;
             BaseActivity.IsEnnableGPS = false;
             Language.CurrentLanguage = "English";
-            PackageManager.ApplicationIcon = new BitmapDrawable(Bitmap.CreateBitmap(48, 48, Bitmap.Config.Argb8888));
+            PackageManager.ApplicationIcon = launcherIcon;
         }
 
         private T Manager<T>(string name)
