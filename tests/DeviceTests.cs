@@ -23,7 +23,7 @@ using P = Android.Manifest.Permission;
 
 namespace Tests
 {
-    /// <summary>Issues 5 and 6: permissions, contacts, crop, GPS, Wi-Fi.</summary>
+    /// <summary>Permissions, contacts, crop, GPS and Wi-Fi on the device state the host sets.</summary>
     public class DeviceTests : IDisposable
     {
         private readonly BaseActivity activity;
