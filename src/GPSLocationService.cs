@@ -56,7 +56,7 @@ namespace Shared
         {
             // The service is promoted to the foreground only on API 26 and above, where a channel
             // notification is required. Below 26 it runs as a normal service.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 var notificationUtils = new NotificationUtils(this);
                 var intent = new Intent(this, typeof(BaseActivity));
@@ -84,7 +84,7 @@ namespace Shared
 
             public void createChannels()
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     // The channel name shown to the user is the package name, not channelName.
                     // Vibration and lights are turned off for this channel.
@@ -109,7 +109,7 @@ namespace Shared
 
             public Android.App.Notification.Builder getAndroidChannelNotification(string title, string body, PendingIntent pendingIntent)
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     // The launcher icon may be any drawable (an adaptive icon from API 26), so it is
                     // drawn into a bitmap.

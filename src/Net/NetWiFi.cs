@@ -13,7 +13,7 @@ namespace Shared.Net
         {            
             string ssid = "unknown id";
 
-            if ((int)Build.VERSION.SdkInt<=26)
+            if (Build.VERSION.SdkInt <= BuildVersionCodes.O)
             {
                 WifiManager wifiManager = (WifiManager)Application.Activity.ApplicationContext.GetSystemService(Context.WifiService);
 
