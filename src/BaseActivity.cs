@@ -17,7 +17,7 @@ namespace Shared
     public class BaseActivity : Activity
     {
         public static bool IsEnnableGPS;
-        private const int ContactsRequestCode = 48;
+        internal const int ContactsRequestCode = 48;
         private readonly Dictionary<int, Action<bool>> mPermissionActions = new Dictionary<int, Action<bool>>();
         private int mNextPermissionRequestCode = 100;
 

@@ -21,7 +21,7 @@ namespace Shared
                     intent.SetAction(Intent.ActionPick);
                     intent.AddCategory(Intent.CategoryDefault);
                     intent.SetType("vnd.android.cursor.dir/phone_v2");
-                    Application.Activity.StartActivityForResult(intent, 48);
+                    Application.Activity.StartActivityForResult(intent, BaseActivity.ContactsRequestCode);
                 }
                 else
                 {
