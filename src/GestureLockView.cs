@@ -46,7 +46,7 @@ namespace Shared
             {
                 byte r = (byte)((value / 256 / 256) % 256);
                 byte g = (byte)((value / 256) % 256);
-                byte b = (byte)((value % 256) % 256);
+                byte b = (byte)(value % 256);
                 byte alpha = (byte)((value / 256 / 256 / 256) % 256);
 
                 this.mHDLGestureLockView.SetMatchedPathColor(Android.Graphics.Color.Argb(alpha, r, g, b));
@@ -60,7 +60,7 @@ namespace Shared
             {
                 byte r = (byte)((value / 256 / 256) % 256);
                 byte g = (byte)((value / 256) % 256);
-                byte b = (byte)((value % 256) % 256);
+                byte b = (byte)(value % 256);
                 byte alpha = (byte)((value / 256 / 256 / 256) % 256);
                 this.mHDLGestureLockView.SetUnmatchedPathColor(Android.Graphics.Color.Argb(alpha, r, g, b));
             }

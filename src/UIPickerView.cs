@@ -87,7 +87,7 @@ namespace Shared
         {
             byte r = (byte)((mColor / 256 / 256) % 256);
             byte g = (byte)((mColor / 256) % 256);
-            byte b = (byte)((mColor % 256) % 256);
+            byte b = (byte)(mColor % 256);
             byte alpha = (byte)((mColor / 256 / 256 / 256) % 256);
             this.mPickerViewNT.SetTextColorCenter(Android.Graphics.Color.Argb(alpha, r, g, b), indexID);
         }

@@ -268,10 +268,7 @@ namespace Shared
             {
                 return false;
             }
-            MotionEventActions action = ev.Action;
-
-
-            switch (action)
+            switch (ev.Action)
             {
                 case MotionEventActions.Down://手指按下屏幕
 

@@ -71,7 +71,7 @@ namespace Shared.Net
 
             try
             {
-                Android.Net.Wifi.WifiInfo wifiInfo = ((WifiManager)(Application.Activity as Android.App.Activity).BaseContext.GetSystemService(Context.WifiService)).ConnectionInfo;
+                Android.Net.Wifi.WifiInfo wifiInfo = ((WifiManager)Application.Activity.BaseContext.GetSystemService(Context.WifiService)).ConnectionInfo;
 
 
 

@@ -44,9 +44,9 @@ namespace Shared.Other
 
             try
             {
-                if (!(new Java.IO.File((documentRoot))).Exists())
+                if (!new Java.IO.File(documentRoot).Exists())
                 {
-                    (new Java.IO.File((documentRoot))).Mkdir();
+                    new Java.IO.File(documentRoot).Mkdir();
                     BufferedWriter indexHTML = new BufferedWriter(new FileWriter(documentRoot + "index.html"));
                     indexHTML.Write("<html><head><title>Android Webserver</title>");
 

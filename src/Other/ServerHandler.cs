@@ -203,7 +203,7 @@ namespace Shared.Other
                 file = resolveFile(dokument);
             }
 
-            header = (getHeaderBase());
+            header = getHeaderBase();
             header = header.Replace("%code%", "403 Forbidden");
             if (dokument != "403.html")
             {
@@ -213,7 +213,7 @@ namespace Shared.Other
             {
                 if (file == null || !file.Exists())
                 {
-                    header = (getHeaderBase());
+                    header = getHeaderBase();
                     header = header.Replace("%code%", "404 File not found");
                     dokument = "404.html"; 
                     file = resolveFile(dokument);
