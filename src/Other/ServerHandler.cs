@@ -10,8 +10,8 @@ namespace Shared.Other
 
     class ServerHandler : Java.Lang.Thread
     {
-        private BufferedReader in1;
-        private PrintWriter out1;
+        private BufferedReader reader;
+        private PrintWriter writer;
         private string documentRoot;
         private Context context;
         private Java.Net.Socket toClient;
@@ -31,12 +31,12 @@ namespace Shared.Other
 
             try
             {
-                in1 = new BufferedReader(new InputStreamReader(
+                reader = new BufferedReader(new InputStreamReader(
                     toClient.InputStream));
                 while (true)
                 {
 
-                    String inputLine = in1.ReadLine().Trim();
+                    String inputLine = reader.ReadLine().Trim();
 
                     if (inputLine == "")
                     {
@@ -46,8 +46,8 @@ namespace Shared.Other
                     {
                         if (inputLine.Substring(0, 3) == "GET")
                         {
-                            int tmp = inputLine.IndexOf(" HTTP/");
-                            line = inputLine.Substring(5, tmp - 5);
+                            int versionIndex = inputLine.IndexOf(" HTTP/");
+                            line = inputLine.Substring(5, versionIndex - 5);
 
                         }
                     }
@@ -105,22 +105,22 @@ namespace Shared.Other
 
         private void listTaskerTasks()
         {
-            Android.Database.ICursor mCursor = context.ContentResolver.Query(Android.Net.Uri.Parse("content://net.dinglisch.android.tasker/tasks"), null, null, null, null);
+            Android.Database.ICursor cursor = context.ContentResolver.Query(Android.Net.Uri.Parse("content://net.dinglisch.android.tasker/tasks"), null, null, null, null);
             String page = "Found tasks:<ul>";
 
-            if (mCursor != null)
+            if (cursor != null)
             {
                 Android.Util.Log.Debug("Webserver", "Cursor is not null");
-                int x = mCursor.GetColumnIndex("name");
-                int y = mCursor.GetColumnIndex("project_name");
-                while (mCursor.MoveToNext())
+                int nameColumn = cursor.GetColumnIndex("name");
+                int projectNameColumn = cursor.GetColumnIndex("project_name");
+                while (cursor.MoveToNext())
                 {
-                    page = page + "<li><a href=\"/tasker/" + mCursor.GetString(x)
-                            + "\">" + mCursor.GetString(y) + ": "
-                            + mCursor.GetString(x) + "</a></li>";
+                    page = page + "<li><a href=\"/tasker/" + cursor.GetString(nameColumn)
+                            + "\">" + cursor.GetString(projectNameColumn) + ": "
+                            + cursor.GetString(nameColumn) + "</a></li>";
                 }
 
-                mCursor.Close();
+                cursor.Close();
             }
             else
             {
@@ -140,10 +140,10 @@ namespace Shared.Other
             header = header.Replace("%length%", "" + System.Text.Encoding.UTF8.GetByteCount(text));
             try
             {
-                out1 = new PrintWriter(toClient.OutputStream, true);
-                out1.Print(header);
-                out1.Print(text);
-                out1.Flush();
+                writer = new PrintWriter(toClient.OutputStream, true);
+                writer.Print(header);
+                writer.Print(text);
+                writer.Flush();
 
                 com.renveto.on.Server.remove(toClient);
                 toClient.Close();
@@ -259,10 +259,10 @@ namespace Shared.Other
                     header = getHeaderBase();
                     header = header.Replace("%code%","404 File not found");
                     header = header.Replace("%length%", "" + "404 - File not Found".Length);
-                    out1 = new PrintWriter(toClient.OutputStream, true);
-                    out1.Print(header);
-                    out1.Print("404 - File not Found");
-                    out1.Flush();
+                    writer = new PrintWriter(toClient.OutputStream, true);
+                    writer.Print(header);
+                    writer.Print("404 - File not Found");
+                    writer.Flush();
                 }
                 com.renveto.on.Server.remove(toClient);
                 toClient.Close();
