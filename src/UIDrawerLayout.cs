@@ -6,14 +6,14 @@ using Android.Widget;
 namespace Shared
 {
     /// <summary>
-    /// A side menu where the main content goes into mainLinarLayout and the left drawer is
-    /// leftLinarLayout, opened from the start edge.
+    /// A side menu where the main content goes into mainFrameLayout and the left drawer is
+    /// leftLinearLayout, opened from the start edge.
     /// </summary>
     public class UIDrawerLayout : ViewGroup
     {
         private AndroidDrawerLayout androidDrawerLayout;
-        private LinearLayout leftLinarLayout;
-        private FrameLayout mainLinarLayout;
+        private LinearLayout leftLinearLayout;
+        private FrameLayout mainFrameLayout;
         public override int Width
         {
             get
@@ -59,20 +59,20 @@ namespace Shared
             androidDrawerLayout = new AndroidDrawerLayout(Application.Activity, this);
             viewGroup = androidDrawerLayout;
 
-            leftLinarLayout = new LinearLayout(Application.Activity) { Alpha = 1f };
-            mainLinarLayout = new FrameLayout(Application.Activity) { Alpha = 1f };
+            leftLinearLayout = new LinearLayout(Application.Activity) { Alpha = 1f };
+            mainFrameLayout = new FrameLayout(Application.Activity) { Alpha = 1f };
             // Ordinary children added through the base ViewGroup land in the main frame, not in
             // the drawer.
-            realViewGroup = mainLinarLayout;
+            realViewGroup = mainFrameLayout;
 
             DrawerLayout.LayoutParams mainParam = new DrawerLayout.LayoutParams(DrawerLayout.LayoutParams.MatchParent, DrawerLayout.LayoutParams.MatchParent);
-            androidDrawerLayout.AddView(mainLinarLayout, mainParam);
+            androidDrawerLayout.AddView(mainFrameLayout, mainParam);
 
             // The drawer is as wide as the whole current screen.
             DrawerLayout.LayoutParams leftParam = new DrawerLayout.LayoutParams(Application.CurrentWidth, DrawerLayout.LayoutParams.MatchParent);
             leftParam.Gravity = GravityCompat.Start;
 
-            androidDrawerLayout.AddView(leftLinarLayout, leftParam);
+            androidDrawerLayout.AddView(leftLinearLayout, leftParam);
         }
 
         public void OpenLeftMenu()
@@ -98,10 +98,10 @@ namespace Shared
         {
             // The view gets the drawer's own layout size, and its shared size is set to match so
             // both stay in agreement.
-            leftLinarLayout.AddView(view.AndroidView, new Android.Views.ViewGroup.LayoutParams(leftLinarLayout.LayoutParameters.Width, leftLinarLayout.LayoutParameters.Height));
+            leftLinearLayout.AddView(view.AndroidView, new Android.Views.ViewGroup.LayoutParams(leftLinearLayout.LayoutParameters.Width, leftLinearLayout.LayoutParameters.Height));
             view.Parent = this;
-            view.Width = leftLinarLayout.LayoutParameters.Width;
-            view.Height = leftLinarLayout.LayoutParameters.Height;
+            view.Width = leftLinearLayout.LayoutParameters.Width;
+            view.Height = leftLinearLayout.LayoutParameters.Height;
             view.Refresh();
         }
 
