@@ -13,7 +13,7 @@ namespace Shared
         ProgressBar Progress;
         public TextView textView;
 
-        LinearLayout tempLinearLayout;
+        LinearLayout middleLinearLayout;
  
         public void ShowProgress()
         {
@@ -30,38 +30,38 @@ namespace Shared
             this.Progress = new ProgressBar(context);
             this.SetGravity(GravityFlags.Center);
 
-            tempLinearLayout = new MiddleLinearLayout(context);
-            tempLinearLayout.Orientation = Orientation.Horizontal;
-            tempLinearLayout.SetGravity(GravityFlags.CenterHorizontal);
+            middleLinearLayout = new MiddleLinearLayout(context);
+            middleLinearLayout.Orientation = Orientation.Horizontal;
+            middleLinearLayout.SetGravity(GravityFlags.CenterHorizontal);
 
-            LayoutParams layoutParams1 =  new LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(30));
-            layoutParams1.Gravity = GravityFlags.Center;
-            tempLinearLayout.AddView(Progress,layoutParams1);
+            LayoutParams progressParams =  new LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(30));
+            progressParams.Gravity = GravityFlags.Center;
+            middleLinearLayout.AddView(Progress,progressParams);
 
             textView = new TextView(context);
             textView.Text = "Loading.....";
             textView.Gravity = GravityFlags.Center;
-            tempLinearLayout.AddView(textView, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(40)));
+            middleLinearLayout.AddView(textView, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, Application.GetRealHeight(40)));
 
-            base.AddView(tempLinearLayout, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
+            base.AddView(middleLinearLayout, new Android.Views.ViewGroup.LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
 
-           tempLinearLayout.SetPadding(20, 20, 20, 20);
+           middleLinearLayout.SetPadding(20, 20, 20, 20);
         
         }
         uint LoadingHorizontalBackgroundColor;
-        public virtual uint LodingBackgroundColor{
+        public virtual uint LoadingBackgroundColor{
             get { return LoadingHorizontalBackgroundColor; }
             set
             {
                 LoadingHorizontalBackgroundColor = value;
                 if (this.GetType() != typeof(ImageView))
                 {
-                    if ((tempLinearLayout.Background == null) || (tempLinearLayout.Background.GetType() != typeof(GradientDrawable)))
+                    if ((middleLinearLayout.Background == null) || (middleLinearLayout.Background.GetType() != typeof(GradientDrawable)))
                     {
-                        tempLinearLayout.Background = new GradientDrawable();
+                        middleLinearLayout.Background = new GradientDrawable();
                     }
-                    GradientDrawable m_Backgrund = (GradientDrawable)tempLinearLayout.Background;
-                    m_Backgrund.SetCornerRadius(DensityUtil.Dip2Px(6));
+                    GradientDrawable background = (GradientDrawable)middleLinearLayout.Background;
+                    background.SetCornerRadius(DensityUtil.Dip2Px(6));
                     byte red = (byte)((LoadingHorizontalBackgroundColor >> 8 * 2) % 256);
 
                     byte green = (byte)((LoadingHorizontalBackgroundColor >> 8 * 1) % 256);
@@ -69,7 +69,7 @@ namespace Shared
                     byte blue = (byte)(LoadingHorizontalBackgroundColor % 256);
                     byte alpha = (byte)((LoadingHorizontalBackgroundColor >> 8 * 3) % 256);
 
-                    m_Backgrund.SetColor(Android.Graphics.Color.Argb(alpha, red, green, blue).ToArgb());
+                    background.SetColor(Android.Graphics.Color.Argb(alpha, red, green, blue).ToArgb());
                 }
             } 
         }

@@ -141,7 +141,7 @@ namespace Tests
             Pull();
             Assert.Equal(2, calls);
 
-            header.LodingBackgroundColor = 0x80112233;
+            header.LoadingBackgroundColor = 0x80112233;
             Assert.Equal(unchecked((int)0x80112233), ((GradientDrawable)box.Background).Color);
         }
 
