@@ -57,21 +57,21 @@ namespace Shared
             if (mFirstList.Count != mSecondList.Count)
                 return;
 
-            List<string> mSecondList2 = new List<string>();
+            List<string> secondStrings = new List<string>();
             for (int j = 0; j < mSecondList.Count; j++)
             {
-                string list = "";
+                string joinedItems = "";
 
                 for (int i = 0; i < mSecondList[j].Count; i++)
                 {
                     // Each item is followed by the separator, trailing one included. For example
                     // ["a","b"] becomes "a>-<b>-<".
-                    list += mSecondList[j][i] + SPLIT_FLAG;
+                    joinedItems += mSecondList[j][i] + SPLIT_FLAG;
                 }
-                mSecondList2.Add(list);
+                secondStrings.Add(joinedItems);
             }
 
-            this.mPickerViewNT.SetPickerString(mFirstList, mSecondList2);
+            this.mPickerViewNT.SetPickerString(mFirstList, secondStrings);
         }
 
         public void setNPicker(List<string> mFirstList, List<string> mSecondList, List<string> mThirdList)

@@ -325,16 +325,16 @@ namespace Shared
 
 
                         ////获取子View的高度
-                        int contentViewHeitht = 0;
+                        int contentViewHeight = 0;
 
                         if (0 < ChildCount)
                         {
                             // The content height is the bottom of the last child. The panel is at
                             // the bottom when the remaining height equals the view height.
-                            contentViewHeitht = GetChildAt(ChildCount - 1).Bottom;
+                            contentViewHeight = GetChildAt(ChildCount - 1).Bottom;
                         }
 
-                        int realHeight = contentViewHeitht - ScrollY;
+                        int realHeight = contentViewHeight - ScrollY;
 
                         if (movedY < 0 && realHeight == Height)
                         {

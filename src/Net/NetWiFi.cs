@@ -77,10 +77,10 @@ namespace Shared.Net
 
                 if (wifiInfo.IpAddress == 0)
                 {
-                    var ee = Java.Net.NetworkInterface.NetworkInterfaces;
-                    while (ee.HasMoreElements)
+                    var networkInterfaces = Java.Net.NetworkInterface.NetworkInterfaces;
+                    while (networkInterfaces.HasMoreElements)
                     {
-                        Java.Net.NetworkInterface networkInterface = ee.NextElement() as Java.Net.NetworkInterface;
+                        Java.Net.NetworkInterface networkInterface = networkInterfaces.NextElement() as Java.Net.NetworkInterface;
                         var enumIpAddr = networkInterface.InetAddresses;
                         while (enumIpAddr.HasMoreElements)
                         {
