@@ -13,9 +13,9 @@ namespace Shared
         /// </summary>
         public static void Open()
         {
-            (Application.Activity as BaseActivity).SetContactsPermission((bool b) =>
+            (Application.Activity as BaseActivity).SetContactsPermission((bool granted) =>
             {
-                if (b)
+                if (granted)
                 {
                     Intent intent = new Intent();
                     intent.SetAction(Intent.ActionPick);

@@ -13,9 +13,9 @@ namespace Shared
 
         public static void TakePicture(Action<string> callback, string fileName, int mRATIO_X = 1, int mRATIO_Y = 1, int OutputYSize = 200)
         {
-            (Application.Activity as BaseActivity)?.SetCamera((bool obj) =>
+            (Application.Activity as BaseActivity)?.SetCamera((bool granted) =>
             {
-                if (obj)
+                if (granted)
                 {
                     // The callback is static, so each call replaces the previous one and only the
                     // latest request gets the result.
@@ -47,9 +47,9 @@ namespace Shared
         /// </summary>
         public static void SelectPicture(Action<string> callback, string fileName, int mRATIO_X = 1, int mRATIO_Y = 1, int OutputYSize = 200)
         {
-            (Application.Activity as BaseActivity)?.SetImagePermission((bool obj) =>
+            (Application.Activity as BaseActivity)?.SetImagePermission((bool granted) =>
             {
-                if (obj)
+                if (granted)
                 {
                     Com.Hdl.Widget.Cropimage.HDLCropImageActivity.MOnCropImageeCallback = new OnCropImageeCallback(callback);
 

@@ -48,9 +48,9 @@ namespace Shared.Net
           
 
             var baseActivity = (Application.Activity as Shared.BaseActivity);
-            baseActivity.SetPermission((bool b) =>
+            baseActivity.SetPermission((bool granted) =>
             {
-                if (b)
+                if (granted)
                 {
                     WifiManager wifiManager = (WifiManager)Application.Activity.ApplicationContext.GetSystemService(Context.WifiService);
 
